@@ -10,6 +10,12 @@ public class CareerPrizeSet
     public int gearboxUpgradesCount;
     public int tyresUpgradesCount;
     public int weightUpgradesCount;
+    public int[] prize;
+}
+
+[Serializable]
+public class CarPrize
+{
 }
 
 

@@ -360,7 +360,7 @@ public class Engine : MonoBehaviour
         // 117.99*3 - 90.515 = 184.
         torque = 0.2298f * (rpm * rpm * rpm) - 9.4027f * (rpm * rpm) + 117.99f * rpm - 90.515f;
 
-        if (acc < 0f) acc = 0f;
+        if (torque < 0f) torque = 0f;
 
     }
 

@@ -90,6 +90,7 @@ public class Garage : MonoBehaviour {
 	int lastSelected;
 
 	void Awake () {
+		CommonScript.i.garageScript = this;
 		InitUI();
 		// On low quality the garage camera uses the cheaper vertex-lit path.
 		if(CommonScript.i.quality == QUALITY.LOW) {

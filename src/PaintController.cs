@@ -190,6 +190,7 @@ public class PaintController : MonoBehaviour {
 			SelectColor(colorIDSelected);
 			CommonScript.i.playerMoney -= GetColorPrice();
 			CommonScript.i.garageScript.UpdateMoney();
+			CommonScript.i.SavePlayerData();
 		} else {
 			CommonScript.i.garageScript.objNoMoney.gameObject.SetActive(true);
 		}
