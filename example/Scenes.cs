@@ -225,8 +225,9 @@ public static class Scenes
         upgrade.buyColor = Color.white;
         upgrade.fittedColor = Color.green;
         upgrade.lockedColor = Color.grey;
-        foreach (string part in new[] { "Engine", "Gearbox", "Nitro", "Tyres", "Weight" })
-            Button(upgrade.transform, "Upgrade" + part, part == "Tyres" ? "TIRES" : part.ToUpper());
+        string[] parts = { "Engine", "Gearbox", "Nitro", "Tyres", "Weight" }, partKeys = { "ENGINE", "GEARBOX", null, "TIRES", "WEIGHT" };
+        for (int i = 0; i < parts.Length; i++)
+            Button(upgrade.transform, "Upgrade" + parts[i], partKeys[i]);
         Transform tiers = Node(upgrade.transform, "UpgradeTierButtons").transform;
         for (int i = 1; i <= 5; i++)
         {

@@ -136,6 +136,7 @@ public class RaceTests
         Assert.Equal(type != RaceType.TIER || playerTime > 11f, Active("Result/btnRestart"));
         Start(keepSave: true);
         Assert.Equal(paid, Common.playerMoney);
+        Assert.Equal(progressAfter, Common.careerProgress);
     }
 
     [Fact]

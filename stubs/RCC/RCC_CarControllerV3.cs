@@ -2,5 +2,5 @@
 using UnityEngine;
 
 public class RCC_CarControllerV3 : MonoBehaviour {
-	public enum WheelType { FWD, RWD, AWD }
+	public enum WheelType { RWD }
 }

@@ -56,7 +56,6 @@ namespace UnityEngine {
 		public static T Instantiate<T>(T original) where T : Object => Life.Clone(original, null, null, null);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
 			Life.Clone(original, position, rotation, null);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => Life.Clone(original, null, null, parent);
 	}
 
 	public sealed class GameObject : Object {
@@ -65,8 +64,6 @@ namespace UnityEngine {
 		internal bool m_Active = true;
 
 		public Transform transform { get; }
-
-		public GameObject() : this("New Game Object") { }
 
 		// Creates an active root object in the active scene.
 		public GameObject(string name) {
@@ -132,7 +129,6 @@ namespace UnityEngine {
 			foreach (var ch in go.transform.m_Children) if (inactive || ch.gameObject.m_Active) Collect(ch.gameObject, inactive, l);
 		}
 
-		public void SendMessage(string methodName) => Life.Send(this, methodName, false, null);
 		public void SendMessage(string methodName, object value) => Life.Send(this, methodName, true, value);
 	}
 
@@ -141,12 +137,8 @@ namespace UnityEngine {
 		public Transform transform => gameObject.transform;
 
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
-		public Component GetComponent(Type type) => gameObject.GetComponent(type);
-		public T[] GetComponents<T>() => gameObject.GetComponents<T>();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
-		public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
-		public void SendMessage(string methodName, object value) => gameObject.SendMessage(methodName, value);
 	}
 
 	public class Behaviour : Component {

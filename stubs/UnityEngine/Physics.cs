@@ -7,8 +7,7 @@ namespace UnityEngine {
 		public Vector3 velocity;
 		public float mass = 1;
 
-		public void AddForce(Vector3 force) { velocity += force / mass * Time.deltaTime; }
-		public void AddForceAtPosition(Vector3 force, Vector3 position) => AddForce(force);
+		public void AddForceAtPosition(Vector3 force, Vector3 position) { velocity += force / mass * Time.deltaTime; }
 	}
 
 	public class Collider : Component {
@@ -22,8 +21,7 @@ namespace UnityEngine {
 	}
 
 	public class WheelCollider : Collider {
-		public float motorTorque, brakeTorque, steerAngle;
-		public float radius = 0.5f;
+		public float motorTorque, steerAngle;
 
 		public void GetWorldPose(out Vector3 pos, out Quaternion quat) {
 			pos = transform.position;
@@ -33,9 +31,6 @@ namespace UnityEngine {
 
 	public struct RaycastHit {
 		public Vector3 point, normal;
-		public float distance;
-		public Collider collider;
-		public Transform transform => collider ? collider.transform : null;
 	}
 
 	public static class Physics {
@@ -63,7 +58,7 @@ namespace UnityEngine {
 					if (miss || tIn > tOut || tIn < 0 || tIn > maxDistance) continue;
 					found = true;
 					maxDistance = tIn;
-					hitInfo = new RaycastHit { point = ray.GetPoint(tIn), normal = normal, distance = tIn, collider = box };
+					hitInfo = new RaycastHit { point = ray.GetPoint(tIn), normal = normal };
 				}
 			return found;
 		}

@@ -107,8 +107,6 @@ namespace UnityEngine {
 			inFrame = false;
 			Application.lastOpenedURL = null;
 			PlayerPrefs.Drop();
-			Debug.errorCount = 0;
-			Debug.lastError = null;
 			Debug.Close();
 		}
 

@@ -8,11 +8,8 @@ namespace UnityEngine {
 		public float volume = 1;
 		public AudioClip clip;
 		public bool loop;
-		public bool isPlaying { get; private set; }
 
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
-		public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
+		public void Play() { }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { Debug.Log("PlayOneShot " + (clip ? clip.name : "null")); }
 	}
 
@@ -34,7 +31,6 @@ namespace UnityEngine {
 				if (own == null) own = sharedMaterial = sharedMaterial != null ? new Material(sharedMaterial) : new Material();
 				return own;
 			}
-			set { own = sharedMaterial = value; }
 		}
 		internal Color paint => sharedMaterial != null ? sharedMaterial.color : Color.white;
 	}
@@ -43,22 +39,15 @@ namespace UnityEngine {
 
 	public class Sprite : Object { }
 
-	public class ParticleSystem : Component {
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
-	}
+	public class ParticleSystem : Component { }
 
-	public class Texture : Object {
-		public int width, height;
-	}
+	public class Texture : Object { }
 
 	public class RenderTexture : Texture {
-		public int depth;
-		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
+		public RenderTexture(int width, int height, int depth) { }
 	}
 
-	public enum RenderingPath { UsePlayerSettings = -1, VertexLit, Forward, DeferredShading = 3 }
+	public enum RenderingPath { UsePlayerSettings = -1, VertexLit }
 
 	public class Camera : Behaviour {
 		public float fieldOfView = 60;
@@ -88,7 +77,6 @@ namespace UnityEngine.UI {
 	[RequireComponent(typeof(RectTransform))]
 	public class Text : MonoBehaviour {
 		public string text = "";
-		public Color color = Color.white;
 	}
 
 	[RequireComponent(typeof(RectTransform))]
@@ -107,7 +95,5 @@ namespace UnityEngine.EventSystems {
 		void OnPointerClick(PointerEventData eventData);
 	}
 
-	public class PointerEventData {
-		public Vector2 position;
-	}
+	public class PointerEventData { }
 }

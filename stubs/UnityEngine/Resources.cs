@@ -8,11 +8,9 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine {
 	public class TextAsset : Object {
-		public TextAsset(string text) { bytes = Encoding.UTF8.GetBytes(text); }
 		internal TextAsset(byte[] data) { bytes = data; }
 
 		public byte[] bytes { get; }
-		public string text => new StreamReader(new MemoryStream(bytes), Encoding.UTF8).ReadToEnd();
 	}
 
 	public static class Resources {
@@ -61,8 +59,6 @@ namespace UnityEngine {
 			var o = Load(path);
 			return systemTypeInstance.IsInstanceOfType(o) ? o : null;
 		}
-
-		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 	}
 
 	// Kept in PlayerPrefs.txt under persistentDataPath, read on first use and written through on each change.
@@ -90,13 +86,9 @@ namespace UnityEngine {
 		}
 
 		public static void SetInt(string key, int value) => Set(key, value);
-		public static void SetFloat(string key, float value) => Set(key, value);
 		public static void SetString(string key, string value) => Set(key, value ?? "");
 		public static int GetInt(string key, int defaultValue = 0) => Data.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-		public static float GetFloat(string key, float defaultValue = 0) => Data.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
 		public static string GetString(string key, string defaultValue = "") => Data.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
-		public static bool HasKey(string key) => Data.ContainsKey(key);
-		public static void DeleteAll() { Data.Clear(); Save(); }
 
 		static void Set(string key, object value) {
 			Data[key] = value;

@@ -15,25 +15,16 @@ namespace UnityEngine {
 		public static float timeScale { get { return scale; } set { scale = Math.Max(0, value); } }
 		public static float deltaTime => (float)(Step * scale);
 		public static float smoothDeltaTime => deltaTime;
-		public static float unscaledDeltaTime => (float)Step;
-		public static float time => (float)t;
 		public static float realtimeSinceStartup => (float)real;
-		public static int frameCount => frames;
 
 		internal static void Advance() { t += Step * scale; real += Step; frames++; }
 		internal static void Reset() { t = real = 0; frames = 0; scale = 1; }
 	}
 
-	public enum KeyCode {
-		None, Backspace, Tab, Return, Escape, Space,
-		Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow, DownArrow, RightArrow, LeftArrow
-	}
+	public enum KeyCode { None, Escape, Space }
 
 	public struct Touch {
 		public Vector2 position;
-		public int fingerId;
 	}
 
 	// Fed by the Player's commands: keys and mouse clicks last one frame, a touch lasts until released.
@@ -79,7 +70,6 @@ namespace UnityEngine {
 	public static class Application {
 		public static int targetFrameRate = -1;
 		public static string lastOpenedURL; // no browser here: OpenURL keeps and logs the URL
-		public static bool isPlaying => true;
 
 		public static void Quit() { Player.quit = true; }
 
@@ -114,17 +104,11 @@ namespace UnityEngine {
 		static StreamWriter writer;
 		static readonly HashSet<string> opened = new HashSet<string>();
 
-		public static int errorCount { get; internal set; }
-		public static string lastError { get; internal set; }
-
 		static Debug() { AppDomain.CurrentDomain.ProcessExit += (s, e) => Flush(); }
 
 		public static void Log(object message) => Write(message);
-		public static void LogWarning(object message) => Write("Warning: " + message);
 
 		public static void LogError(object message) {
-			errorCount++;
-			lastError = message?.ToString();
 			Write("Error: " + message);
 		}
 
@@ -151,7 +135,6 @@ namespace UnityEngine {
 	// No Java VM here: creating a Java class throws, so callers take their own fallback.
 	public class AndroidJavaObject {
 		protected AndroidJavaObject() { }
-		public AndroidJavaObject(string className, params object[] args) { throw NoVM(); }
 		public T Call<T>(string methodName, params object[] args) { throw NoVM(); }
 		internal static Exception NoVM() => new Exception("AndroidJavaObject: no Java VM here");
 	}

@@ -13,7 +13,6 @@ namespace UnityEngine {
 
 	public class AsyncOperation : YieldInstruction {
 		public bool isDone { get; private set; }
-		public float progress => isDone ? 1f : 0f;
 		internal void Done() { isDone = true; }
 	}
 }
@@ -23,8 +22,6 @@ namespace UnityEngine.SceneManagement {
 		internal SceneData data;
 
 		public string name => data?.name;
-		public bool IsValid() => data != null && data == SceneManager.current;
-		public GameObject[] GetRootGameObjects() => data == null ? new GameObject[0] : data.roots.ToArray();
 	}
 
 	public static class SceneManager {
@@ -39,7 +36,6 @@ namespace UnityEngine.SceneManagement {
 		// The start registers each scene's builder: it creates the scene's objects with the lifecycle suspended.
 		public static void Register(string name, Action build) { builders[name] = build; }
 
-		public static int sceneCount => 1;
 		public static Scene GetActiveScene() => new Scene { data = current };
 
 		public static Scene GetSceneAt(int index) {

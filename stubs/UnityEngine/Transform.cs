@@ -36,13 +36,6 @@ namespace UnityEngine {
 			set { m_Euler = new Vector3(Wrap(value.x), Wrap(value.y), Wrap(value.z)); m_Rot = Quaternion.Euler(m_Euler); }
 		}
 
-		public Vector3 eulerAngles {
-			get { return rotation.eulerAngles; }
-			set { if (m_Parent == null) localEulerAngles = value; else rotation = Quaternion.Euler(value); }
-		}
-
-		public Vector3 forward => rotation * Vector3.forward;
-
 		// Degrees added to the local euler angles, each wrapped to 0..360.
 		public void Rotate(float xAngle, float yAngle, float zAngle) {
 			localEulerAngles = m_Euler + new Vector3(xAngle, yAngle, zAngle);
@@ -62,8 +55,6 @@ namespace UnityEngine {
 		public Transform root {
 			get { var t = this; while (t.m_Parent != null) t = t.m_Parent; return t; }
 		}
-
-		public void SetParent(Transform p) => SetParent(p, true);
 
 		public void SetParent(Transform p, bool worldPositionStays) {
 			if (ReferenceEquals(p, m_Parent)) return;
@@ -90,7 +81,6 @@ namespace UnityEngine {
 			else { go.home = scene; scene.roots.Add(go); }
 		}
 
-		public int childCount => m_Children.Count;
 		public Transform GetChild(int index) => m_Children[index];
 		public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
 
