@@ -14,7 +14,6 @@ public class Game : MonoBehaviour {
 	public float countdown = 2f;
 
 	[HideInInspector] public MyCarController playerScript;
-	[HideInInspector] public MyCarController enemyScript;
 
 	Engine player;
 	Engine enemy;
@@ -29,7 +28,7 @@ public class Game : MonoBehaviour {
 		playerScript = SpawnCar("Player", playerSpawn, carData);
 		playerScript.SetColor(carData.colorType, carData.colorID);
 		// The opponent drives the same model with no upgrades, in its default paint.
-		enemyScript = SpawnCar("Opponent", enemySpawn, new CarData());
+		MyCarController enemyScript = SpawnCar("Opponent", enemySpawn, new CarData());
 		enemyScript.SetColor(ColorType.GLOSSY, enemyScript.carSetup.defaultColorID);
 		player = playerScript.GetComponent<Engine>();
 		enemy = enemyScript.GetComponent<Engine>();

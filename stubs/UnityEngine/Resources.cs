@@ -61,7 +61,7 @@ namespace UnityEngine {
 		}
 	}
 
-	// Kept in PlayerPrefs.txt under persistentDataPath, read on first use and written through on each change.
+	// Kept in PlayerPrefs.txt under persistentDataPath, read on first use and written by Save (CommonScript saves after each change).
 	public static class PlayerPrefs {
 		static Dictionary<string, object> data;
 		static string file;
@@ -90,10 +90,7 @@ namespace UnityEngine {
 		public static int GetInt(string key, int defaultValue = 0) => Data.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
 		public static string GetString(string key, string defaultValue = "") => Data.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
 
-		static void Set(string key, object value) {
-			Data[key] = value;
-			Save();
-		}
+		static void Set(string key, object value) { Data[key] = value; }
 
 		// Written to a temporary file and moved over the old one, so a crash leaves one or the other.
 		public static void Save() {
