@@ -197,6 +197,7 @@ namespace UnityEngine {
 						return "";
 					case "release": Input.Release(); return "";
 					case "show": return Show(rest);
+					case "where": return Where(rest);
 					case "quit": quit = true; return "";
 					default: return "error: unknown command " + cmd;
 				}
@@ -251,6 +252,17 @@ namespace UnityEngine {
 			int sp = rest.IndexOf(' ');
 			bool sent = sp < 0 ? Life.Send(go, rest, false, null) : Life.Send(go, rest.Substring(0, sp), true, rest.Substring(sp + 1).Trim());
 			return sent ? "" : "error: SendMessage " + (sp < 0 ? rest : rest.Substring(0, sp)) + " has no receiver!";
+		}
+
+		// name position=(x, y, z) euler=(x, y, z) scale=(x, y, z) [dimensions=(w, h)]: world position, local angles and scale.
+		static string Where(string text) {
+			var go = Resolve(text, out var rest);
+			if (go == null || rest.Length > 0) return "error: no object " + text;
+			if (!Life.Active(go)) return "error: inactive object " + text;
+			var t = go.transform;
+			var line = go.name + " position=" + t.position + " euler=" + t.localEulerAngles + " scale=" + t.localScale;
+			var sliced = go.GetComponent<tk2dSlicedSprite>();
+			return sliced ? line + " dimensions=" + sliced.dimensions : line;
 		}
 
 		static string Show(string path) {
