@@ -524,6 +524,7 @@ public class Engine : MonoBehaviour
 
             if (nitroObj != null) nitroObj.SetActive(nitroActive);
         }
+        else nitroActive = false;
 
     }
 
@@ -583,14 +584,14 @@ public class Engine : MonoBehaviour
     public void GearUp()
     {
 
-        if (finished) return;
+        if (finished || changingGear) return;
         if (currentGear < gearRatio.Count)
             StartCoroutine(ChangeGear(1));
     }
 
     public void GearDown()
     {
-        if (finished) return;
+        if (finished || changingGear) return;
         // Down-shifting is refused near the limiter, above 90% of maxRPM, so the lower gear would
         // not overrev.
         if (currentGear > 1 && ValueToRPM(rpm) < maxRPM * 0.9f)

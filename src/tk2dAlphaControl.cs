@@ -11,6 +11,7 @@ public class tk2dAlphaControl : MonoBehaviour
 	private List<tk2dTextMesh> textMeshList;
 	private float[] baseSpriteDefaulAlpha;
 	private float[] textMeshDefaulAlpha;
+	private float[] textMeshDefaulAlpha2;
 	private Color tmpColor;
 
 	// Use this for initialization
@@ -58,9 +59,11 @@ public class tk2dAlphaControl : MonoBehaviour
 	private void setDefaultAlphaValues ()
 	{
 		textMeshDefaulAlpha = new float[textMeshList.Count];
+		textMeshDefaulAlpha2 = new float[textMeshList.Count];
 		baseSpriteDefaulAlpha = new float[baseSpriteList.Count];
 		for (int i = 0; i < textMeshList.Count; i++) {
 			textMeshDefaulAlpha [i] = textMeshList [i].color.a;	
+			textMeshDefaulAlpha2 [i] = textMeshList [i].color2.a;
 		}
 		for (int i = 0; i < baseSpriteList.Count; i++) {
 			baseSpriteDefaulAlpha [i] = baseSpriteList [i].color.a;	
@@ -80,7 +83,7 @@ public class tk2dAlphaControl : MonoBehaviour
 			// opaque.
 			if (textMeshList [i].useGradient) {
 				tmpColor = textMeshList [i].color2;
-				tmpColor.a = textMeshDefaulAlpha [i] * alphaValue;
+				tmpColor.a = textMeshDefaulAlpha2 [i] * alphaValue;
 				textMeshList [i].color2 = tmpColor;
 			}
 		}

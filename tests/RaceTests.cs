@@ -52,6 +52,10 @@ public class RaceTests
         Do("frames 10");
         Assert.True(player.kph < speed);
         Do("click Player BrakeRelease", "click Player ThrottlePress", "click Player ActivateNitro");
+        float torque = player.torque;
+        Do("frames 1");
+        // No nitro is loaded, so activating it adds no power.
+        Assert.Equal(1f, player.force / (torque * player.xG * player.xD * 0.00425f * player.upgradedHP / player.wheel_r), 3);
         Drive(player, ai);
         Assert.True(player.finished && ai.finished);
         Assert.InRange(player.distance, 402.3f, 440f);
@@ -103,7 +107,7 @@ public class RaceTests
             player.currentGear = 0;
             player.launchBonus = 0;
             player.rpm = player.rpmValue * progress;
-            Do("click Player GearUp", "frames 2");
+            Do("click Player GearUp", "frames 3");
             Assert.Equal(bonus, player.launchBonus);
         }
         foreach (var (progress, perfect, good) in new[] { (0.84f, 1, 0), (0.9f, 1, 1), (1f, 1, 1) })
@@ -115,6 +119,15 @@ public class RaceTests
             Assert.Equal(good, player.goodShiftCount);
         }
         Assert.Equal(3, player.shiftCount);
+        // A second press during a shift is ignored, so neither the top gear nor first is passed.
+        Do("frames 60");
+        player.currentGear = player.gearRatio.Count - 1;
+        Do("click Player GearUp", "click Player GearUp", "frames 60");
+        Assert.Equal(player.gearRatio.Count, player.currentGear);
+        Do("frames 60");
+        player.currentGear = 2;
+        Do("click Player GearDown", "click Player GearDown", "frames 60");
+        Assert.Equal(1, player.currentGear);
     }
 
     [Theory]
