@@ -41,15 +41,15 @@ public class CarStatController : MonoBehaviour {
 	public void UpdateCarStats() {
 		CarSetup _carSetup = garage.carSetup;
 		CarData _carData = CommonScript.i.carData [CommonScript.i.carSelected];
-		// Mode 1 zeroes the overlay widths, and the full stat pass below still runs for it.
-		if (garage.mode == 1)
+		// The dealer zeroes the overlay widths, and the full stat pass below still runs for it.
+		if (garage.mode == Garage.MODE_DEALER)
 		{
 			statUpgrade[STAT.POWER].dimensions = new Vector2(0f, statUpgrade[STAT.POWER].dimensions.y);
 			statUpgrade[STAT.SHIFTING].dimensions = new Vector2(0f, statUpgrade[STAT.SHIFTING].dimensions.y);
 			statUpgrade[STAT.GRIP].dimensions = new Vector2(0f, statUpgrade[STAT.GRIP].dimensions.y);
 			statUpgrade[STAT.WEIGHT].dimensions = new Vector2(0f, statUpgrade[STAT.WEIGHT].dimensions.y);
 		}
-		if (garage.mode == 2) {
+		if (garage.mode == Garage.MODE_UPGRADE) {
 			// Store values use tier -1, which gives the car's current stat. Tier values pass the
 			// selected tier only when the selected upgrade affects that stat, so other stats
 			// preview as unchanged.
@@ -69,7 +69,7 @@ public class CarStatController : MonoBehaviour {
 			SetStatBar (statValue [STAT.GRIP], statUpgrade [STAT.GRIP], _storeGripValue, _tierGripValue, gripRange, false);
 			SetStatBar (statValue [STAT.WEIGHT], statUpgrade [STAT.WEIGHT], _storeWeightValue, _tierWeightValue, weightRange, true);
 		} else {
-		// Outside mode 2, value and upgrade are the same, so SetStatBar hides every overlay.
+		// Outside the upgrade mode, value and upgrade are the same, so SetStatBar hides every overlay.
 		float _carPower = CommonScript.i.GetStatValue (_carSetup, _carData, STAT.POWER, 0, -1);
 		float _carShifting = CommonScript.i.GetStatValue (_carSetup, _carData, STAT.SHIFTING, 0, -1);
 		float _carGrip = CommonScript.i.GetStatValue (_carSetup, _carData, STAT.GRIP, 0, -1);

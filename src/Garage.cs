@@ -682,9 +682,8 @@ public class Garage : MonoBehaviour {
 	}
 
 	void CheckCarSwitchButtons () {
-		// The literal 1 is MODE_DEALER. The dealer always shows the arrows because it browses
-		// unowned cars too.
-		if( CommonScript.i.GetOwnedCars() == 1 && mode != 1) {
+		// The dealer always shows the arrows because it browses unowned cars too.
+		if( CommonScript.i.GetOwnedCars() == 1 && mode != MODE_DEALER) {
 			nextCarBtn.SetActive(false);
 			previousCarBtn.SetActive(false);
 		}
