@@ -46,7 +46,7 @@ public class MapItem : MonoBehaviour
 
 			// Five career progress points per tier: progress 7 gives 7 / 5 = 1, so tier 1 is done,
 			// tier 2 playable, tiers 3 to 5 locked.
-			if( (int)CommonScript.i.careerProgress / 5 < raceTier-1){
+			if( CommonScript.i.careerProgress / 5 < raceTier-1){
 				transform.Find("badge").gameObject.GetComponent<tk2dSprite>().color = new Color(0.25f,0.25f,0.25f,1);
 				transform.Find("glow").gameObject.GetComponent<tk2dSprite>().color = new Color(1,1,1,0.6f);
 				locked = true;
@@ -54,7 +54,7 @@ public class MapItem : MonoBehaviour
 				transform.Find("particles").gameObject.SetActive(false);
 
 			}
-			else if( (int)(CommonScript.i.careerProgress / 5) > raceTier-1){
+			else if( CommonScript.i.careerProgress / 5 > raceTier-1){
 				transform.Find("badge").gameObject.GetComponent<tk2dSprite>().color = new Color(1,1,1,0.2f);
 				transform.Find("particles").gameObject.SetActive(false);
 				completed = true;
